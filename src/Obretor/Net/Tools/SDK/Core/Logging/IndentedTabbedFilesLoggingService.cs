@@ -1,0 +1,198 @@
+namespace Obretor.Net.Tools.SDK.Core.Logging
+{
+    using System;
+    using System.Text;
+    using System.Security.Principal;
+
+    /// <summary>
+    /// Adds nothing to the base settings; the type marks settings meant for
+    /// IndentedTabbedFilesLoggingService.
+    /// </summary>
+    [Serializable]
+    public class IndentedTabbedFilesLoggingServiceSettings : BaseFilesLoggingServiceSettings
+    {
+        #region Constructors.
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="logDirPath">Path della directory di salvataggio dei file di log.</param>
+        /// <param name="filePrefix">Prefisso nome file (consigliato).</param>
+        /// <param name="fileSuffix">Suffisso nome file (consigliato).</param>
+        /// <param name="extension">Estensione dei file (dev'essere per forza valorizzata per poi impostarne una fittizia se non si vuole).</param>
+        public IndentedTabbedFilesLoggingServiceSettings(string logDirPath, string filePrefix, string fileSuffix, string @extension) : base(logDirPath, filePrefix, fileSuffix, @extension)
+        {
+        }
+        #endregion
+    }
+    /// <summary>
+    /// Writes tab-separated columns. Continuation lines of a multi-line message are indented so
+    /// they line up under the message column.
+    /// </summary>
+    public class IndentedTabbedFilesLoggingService : BaseFilesLoggingService
+    {
+        #region Private fields.
+        protected string _IndentedTextFileEmptyLine;
+        #endregion
+
+        #region Privare / protected properties.
+        private IndentedTabbedFilesLoggingServiceSettings Settings
+        {
+            get
+            {
+                return (IndentedTabbedFilesLoggingServiceSettings)_Settings;
+            }
+        }
+        #endregion
+
+        #region Constructors.
+        public static IndentedTabbedFilesLoggingService GetNew(IndentedTabbedFilesLoggingServiceSettings settings)
+        {
+            return new IndentedTabbedFilesLoggingService(settings);
+        }
+        protected IndentedTabbedFilesLoggingService(IndentedTabbedFilesLoggingServiceSettings settings) : base(settings)
+        {
+            // A null setting becomes the empty string, so tabs in messages are always replaced and
+            // are removed when no replacement is given.
+            if (_Settings.ReplacementStringWhenEqualToFieldsSeparator != null)
+            {
+                replacementStringWhenEqualToFieldsSeparator = _Settings.ReplacementStringWhenEqualToFieldsSeparator;
+            }
+            else
+            {
+                replacementStringWhenEqualToFieldsSeparator = string.Empty;
+            }
+        }
+        #endregion
+
+        #region Private properties.
+        /// <summary>
+        /// Built once from an empty debug line and then cached. Every character becomes a space and
+        /// each tab stays a tab, so continuation lines line up with the columns. Column settings
+        /// changed after the first use are not reflected.
+        /// </summary>
+        private string IndentedTextFileEmptyLine
+        {
+            get
+            {
+                if (_IndentedTextFileEmptyLine == null)
+                {
+                    BaseFilesLoggingService.LogInfo newContent = new BaseFilesLoggingService.LogInfo(BaseFilesLoggingService.LogTypes.DebugLog, "");
+                    string s1 = this.GenerateLog(newContent);
+                    StringBuilder builder = new StringBuilder();
+                    char[] arrayS1 = s1.ToCharArray();
+                    foreach (char c in arrayS1)
+                    {
+                        if (c != '\t')
+                        {
+                            builder.Append(' ');
+                        }
+                        else
+                        {
+                            builder.Append('\t');
+                        }
+                    }
+                    _IndentedTextFileEmptyLine = builder.ToString();
+                }
+                return _IndentedTextFileEmptyLine;
+            }
+        }
+        #endregion
+
+        #region Methods.
+        /// <summary>
+        /// Unlike GenerateLog, this header has no user column, so headers and rows differ when
+        /// WriteUserName is on.
+        /// </summary>
+        protected override string GenerateFileHeader()
+        {
+            StringBuilder builder = new StringBuilder();
+            if (_Settings.LogConfiguration.WriteLID)
+            {
+                builder.Append("[LID]\t");
+            }
+            if (_Settings.LogConfiguration.WriteDate)
+            {
+                builder.Append("[DATE]\t");
+            }
+
+            if (_Settings.LogConfiguration.WriteTime)
+            {
+                builder.Append("[TIME]\t");
+            }
+            if (_Settings.LogConfiguration.WriteType)
+            {
+                builder.Append("[TYPE]\t");
+            }
+            builder.Append("[MESSAGE]");
+            return builder.ToString();
+        }
+        protected override string GenerateLog(BaseFilesLoggingService.LogInfo log)
+        {
+            StringBuilder builder = new StringBuilder();
+            if (_Settings.LogConfiguration.WriteLID)
+            {
+                builder.AppendFormat("{0}\t", (_LoggerIdentifier));
+            }
+            if (_Settings.LogConfiguration.WriteDate)
+            {
+                builder.AppendFormat("{0}\t", (log.DateAndTime.ToString(_Settings.LogDateFormat)));
+            }
+            if (_Settings.LogConfiguration.WriteTime)
+            {
+                builder.AppendFormat("{0}\t", (log.DateAndTime.ToString(_Settings.LogTimeFormat)));
+            }
+            if (_Settings.LogConfiguration.WriteType)
+            {
+                switch (log.LogType)
+                {
+                    case BaseFilesLoggingService.LogTypes.DebugLog:
+                        builder.Append("DEBUG\t");
+                        break;
+                    case BaseFilesLoggingService.LogTypes.InfoLog:
+                        // The trailing space pads INFO to five characters, the width of the other
+                        // type labels, which keeps the indentation of continuation lines aligned.
+                        builder.Append("INFO \t");
+                        break;
+                    case BaseFilesLoggingService.LogTypes.WarnLog:
+                        builder.Append("ALERT\t");
+                        break;
+                    case BaseFilesLoggingService.LogTypes.ErrorLog:
+                        builder.Append("ERROR\t");
+                        break;
+                    case BaseFilesLoggingService.LogTypes.FatalLog:
+                        builder.Append("FATAL\t");
+                        break;
+                }
+            }
+            if (_Settings.LogConfiguration.WriteUserName)
+            {
+                builder.AppendFormat("{0}\t", (WindowsIdentity.GetCurrent().Name));
+            }
+            string s1 = log.Message;
+
+            if (replacementStringWhenEqualToFieldsSeparator != null)
+            {
+                s1 = s1.Replace("\t", replacementStringWhenEqualToFieldsSeparator);
+            }
+            // Splitting on \n drops empty lines. Each part has \r removed and is trimmed, and
+            // later parts are prefixed with the blank indentation line. For "a\r\n\r\nb" this
+            // writes "a" and then an indented "b".
+            if (s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
+            {
+                string[] strs = s1.Split("\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                builder.AppendLine(strs[0].Replace("\r", "").Trim());
+                for (int i = 1; i <= strs.GetUpperBound(0); i++)
+                {
+                    strs[i] = strs[i].Replace("\r", "").Trim();
+                    builder.AppendFormat("{0}{1}\r\n", IndentedTextFileEmptyLine, strs[i]);
+                }
+            }
+            else
+            {
+                builder.Append(s1.Trim());
+            }
+            return builder.ToString();
+        }
+        #endregion
+    }
+}

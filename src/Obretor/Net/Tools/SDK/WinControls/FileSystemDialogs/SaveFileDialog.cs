@@ -1,0 +1,225 @@
+using Obretor.Net.Tools.SDK.WinControls;
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
+{
+	/// <summary>
+	/// Component wrapper that forwards every setting to one lazily built SaveFileDialogForm, so
+	/// values set before ShowDialog persist across calls on the same instance.
+	/// </summary>
+	public class SaveFileDialog : System.ComponentModel.Component
+	{
+		public delegate void ErrorRaisingHandler(object Sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args);
+		private ErrorRaisingHandler aq;
+
+		private SaveFileDialogForm _dialog;
+
+		private System.ComponentModel.IContainer components;
+
+		public event ErrorRaisingHandler ErrorRaising
+		{
+			// Synchronized accessors lock the instance, keeping concurrent Combine/Remove calls
+			// from losing a subscriber.
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				aq = (ErrorRaisingHandler)System.Delegate.Combine(aq, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				aq = (ErrorRaisingHandler)System.Delegate.Remove(aq, value);
+			}
+
+		}
+
+		private SaveFileDialogForm dialog
+		{
+			get
+			{
+				// The form and its error subscription are created on first property access or
+				// ShowDialog, and only once, so the handler is never attached twice.
+				if (_dialog == null)
+				{
+					_dialog = new SaveFileDialogForm();
+					_dialog.ErrorRaising += new SaveFileDialogForm.ErrorRaisingHandler(dialog_ErrorRaising);
+				}
+				return _dialog;
+			}
+		}
+
+		public string InitialDirectory
+		{
+			get
+			{
+				return dialog.InitialDirectory;
+			}
+			set
+			{
+				dialog.InitialDirectory = value;
+			}
+		}
+
+		public string Title
+		{
+			get
+			{
+				return dialog.Title;
+			}
+			set
+			{
+				dialog.Title = value;
+			}
+		}
+
+		public string FileName
+		{
+			get
+			{
+				return dialog.FileName;
+			}
+			set
+			{
+				dialog.FileName = value;
+			}
+		}
+
+		public string[] FileNames
+		{
+			get
+			{
+				return dialog.FileNames;
+			}
+			set
+			{
+				dialog.FileNames = value;
+			}
+		}
+
+		public string Filter
+		{
+			get
+			{
+				return dialog.Filter;
+			}
+			set
+			{
+				dialog.Filter = value;
+			}
+		}
+
+		public int FilterIndex
+		{
+			get
+			{
+				return dialog.FilterIndex;
+			}
+			set
+			{
+				dialog.FilterIndex = value;
+			}
+		}
+
+		public bool TopMost
+		{
+			get
+			{
+				return dialog.TopMost;
+			}
+			set
+			{
+				dialog.TopMost = value;
+			}
+		}
+
+		public bool OverwritePrompt
+		{
+			get
+			{
+				return dialog.OverwritePrompt;
+			}
+			set
+			{
+				dialog.OverwritePrompt = value;
+			}
+		}
+
+		public string DefaultExt
+		{
+			get
+			{
+				return dialog.DefaultExt;
+			}
+			set
+			{
+				dialog.DefaultExt = value;
+			}
+		}
+
+		public SaveFileDialog()
+		{
+			ErrorRaisingHandler errorRaisingHandler = 
+				(Sender, Args) =>
+				{
+				}; 
+			
+			// Seeding with an empty handler keeps aq non-null, so dialog_ErrorRaising can invoke
+			// it with no subscribers attached. Removing every subscriber still leaves this seed in
+			// place.
+			aq = errorRaisingHandler;
+			InitializeComponent();
+		}
+
+		public SaveFileDialog(System.ComponentModel.IContainer container)
+		{
+			ErrorRaisingHandler errorRaisingHandler = 
+				(Sender, Args) =>
+				{
+				}; 
+			
+			aq = errorRaisingHandler;
+			// Registering with the container lets the designer's container dispose this component
+			// with the form.
+			container.Add(this);
+			InitializeComponent();
+		}
+
+		public DialogResult ShowDialog()
+		{
+			dialog.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			return dialog.ShowDialog();
+		}
+
+		public DialogResult ShowDialog(Form owner)
+		{
+			// CenterParent centers on the owner; the parameterless overload has no owner, so it
+			// uses CenterScreen instead.
+			dialog.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			return dialog.ShowDialog(owner);
+		}
+
+		private void dialog_ErrorRaising(object Sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args)
+		{
+			this.aq(Sender, Args);
+		}
+
+		[System.Diagnostics.DebuggerNonUserCode]
+		protected override void Dispose(bool disposing)
+		{
+			// Only the components container is disposed here; the cached form is not.
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		[System.Diagnostics.DebuggerStepThrough]
+		private void InitializeComponent()
+		{
+			components = new System.ComponentModel.Container();
+		}
+	}
+}

@@ -1,0 +1,4 @@
+#pragma warning disable CS1591
+
+namespace PellaRen.My {
+}
