@@ -24,7 +24,7 @@ namespace Obretor.Net.Tools.SDK.Core
 		/// <summary>
 		/// Returns null when the file does not exist. An enum value outside the two sizes throws.
 		/// </summary>
-		public static Icon GetFileIcon(string FilePath, FileIconSizes IconSize)
+		public static Icon GetFileIcon(this string FilePath, FileIconSizes IconSize)
 		{
 			if (!File.Exists(FilePath)) return null;
 
@@ -44,7 +44,7 @@ namespace Obretor.Net.Tools.SDK.Core
 			return MimeTypeUtils.GetMimeFromFile(FilePath);
 		}
 
-		public static string GetFileTypeDescription(string FileExtension)
+		public static string GetFileTypeDescription(this string FileExtension)
 		{
 			if (StringExtensions.IsNullOrWhitespaces(FileExtension)) return string.Empty;
 

@@ -349,7 +349,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         /// <summary>
         /// Returns an empty array for null or whitespace input; never returns null.
         /// </summary>
-        private string[] SplitPathsList(string value)
+        internal static string[] SplitPathsList(string value)
         {
             if (value.IsNullOrWhitespaces())
             {
@@ -647,7 +647,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         {
             var sel = FSBrowser.GetSelectedItems();
             // Double-clicking an empty area of the browser does nothing.
-            if (sel.Length == 0)
+            if (sel == null || sel.Length == 0)
             {
                 return;
             }

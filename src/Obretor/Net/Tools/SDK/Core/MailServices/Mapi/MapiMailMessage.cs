@@ -206,12 +206,12 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                 Type fileDescriptorType = typeof(MapiFileDescriptor);
                 int fileDescriptorSize = Marshal.SizeOf(fileDescriptorType);
 
-                int runner = (int)message.Files;
+                IntPtr runner = message.Files;
 
                 for (int i = 0; i < message.FileCount; i++)
                 {
                     Marshal.DestroyStructure((IntPtr)runner, fileDescriptorType);
-                    runner = (int)runner + fileDescriptorSize;
+                    runner = runner + fileDescriptorSize;
                 }
 
                 Marshal.FreeHGlobal(message.Files);
@@ -243,7 +243,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
             // text. Every descriptor reuses this value.
             fileDescriptor.position = -1;
 
-            int runner = (int)allocHandle;
+            IntPtr runner = allocHandle;
 
             for (int i = 0; i < _files.Count; i++)
             {
@@ -253,7 +253,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                 // false because AllocHGlobal memory is uninitialised; there is no old content to
                 // free.
                 Marshal.StructureToPtr(fileDescriptor, (IntPtr)runner, false);
-                runner = (int)runner + fileDescriptorSize;
+                runner = runner + fileDescriptorSize;
             }
 
             fileCount = _files.Count;

@@ -130,7 +130,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                 // The block holds exactly _count entries. With 3 recipients it is 3 * size bytes,
                 // and the second entry starts at offset size.
                 _handle = Marshal.AllocHGlobal(_count * size);
-                int ptr = (int)_handle;
+                IntPtr ptr = _handle;
 
                 foreach (Recipient native in outer)
                 {
@@ -159,7 +159,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                     //and then finally the array itself
                     Type t = typeof(MapiMailMessage.MAPIHelperInterop.MapiRecipDesc);
                     int size = Marshal.SizeOf(t);
-                    int ptr = (int)_handle;
+                    IntPtr ptr = _handle;
 
                     for (int i = 0; i < _count; i++)
                     {
