@@ -294,13 +294,15 @@ namespace PellaRen
 
         private void ExecSendMail(string dest, string allegato)
         {
-            // The name has a resolution of one second, so two batches written within the same
-            // second get the same path, and the second overwrites the first.
+            // The name carries the time to the millisecond, and a name already taken waits for
+            // the next one, so two batches never share a file.
             const string FILENAME_MASK = "Pellaren_SendMail_{0}.cir";
 
 
-            var l_filename = string.Format(FILENAME_MASK, DateTime.Now.ToString("yyyyMMddHHmmss"));
-            var l_filepath = Obretor.Net.Tools.SDK.Core.PathsUtils.CombineWinPath(MyApp.CirFilesDirPath, l_filename);
+            string l_filepath;
+            do
+                l_filepath = Obretor.Net.Tools.SDK.Core.PathsUtils.CombineWinPath(MyApp.CirFilesDirPath, string.Format(FILENAME_MASK, DateTime.Now.ToString("yyyyMMddHHmmssfff")));
+            while (File.Exists(l_filepath));
             var l_strBuffer = new StringBuilder();
             var l_dest = string.Empty;
             try

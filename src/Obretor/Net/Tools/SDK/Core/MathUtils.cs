@@ -9,9 +9,10 @@ namespace Obretor.Net.Tools.SDK.Core
         /// </summary>
         public static double TruncateDecimal(double value, int precision)
         {
-            double step = (double)Math.Pow(10, precision);
-            double tmp = Math.Truncate(step * value);
-            return tmp / step;
+            // Decimal arithmetic, so that 1.15 is not cut from its binary value 1.1499999...
+            decimal step = (decimal)Math.Pow(10, precision);
+            decimal tmp = Math.Truncate(step * (decimal)value);
+            return (double)(tmp / step);
         }
     }
 }

@@ -211,19 +211,17 @@ namespace Obretor.Net.Tools.SDK.Core
                         {
                             XmlSerializer serializer = new XmlSerializer(obj.GetType());
                             serializer.Serialize(xmlWriter, obj, ns);
-                            // Rewinds to read back what the serializer wrote. The UTF-8 byte-order
-                            // mark written first by the StreamWriter is detected and dropped by
-                            // the StreamReader, so the string starts with the XML itself.
-                            memoryStream.Position = 0;
+                        }
+                        // The XmlWriter is closed first, so all it holds reaches the StreamWriter,
+                        // which is flushed before the stream is read back. The UTF-8 byte-order
+                        // mark written first by the StreamWriter is detected and dropped by the
+                        // StreamReader, so the string starts with the XML itself.
+                        streamWriter.Flush();
+                        memoryStream.Position = 0;
 
-                            using (StreamReader srStreamReader = new StreamReader(memoryStream))
-                            {
-                                resultXmlString = srStreamReader.ReadToEnd();
-                                // This runs only after ReadToEnd because closing the writer also
-                                // closes memoryStream. The later disposals find everything already
-                                // closed.
-                                streamWriter.Close();
-                            }
+                        using (StreamReader srStreamReader = new StreamReader(memoryStream))
+                        {
+                            resultXmlString = srStreamReader.ReadToEnd();
                         }
                     }
                 }

@@ -189,16 +189,17 @@ namespace Obretor.Net.Tools.SDK.Core
             if(InsertThousandSeparator && !ThousandSeparator.IsNullOrWhitespaces())
             {
                 // Digits are grouped on the reversed text so the short group ends up leftmost once
-                // the text is reversed back.
-                string ReverseIntPart = result[0].Reverse();
+                // the text is reversed back. A minus sign is set aside, so only digits are grouped.
+                string Sign = result[0].StartsWith("-") ? "-" : string.Empty;
+                string ReverseIntPart = result[0].Substring(Sign.Length).Reverse();
                 string[] FormattedIntPart = ReverseIntPart.SplitOnfixedLengthSubStrings(3);
-                result[0] = string.Join(ThousandSeparator.ToString(), FormattedIntPart).Reverse();
+                result[0] = Sign + string.Join(ThousandSeparator.ToString(), FormattedIntPart).Reverse();
 
                 // The length is the digit count plus one per gap between groups, which assumes a
                 // one-character separator. When it exceeds IntPartLength, leading characters are
                 // cut: 7 digits give 9 characters, and with IntPartLength 8 the first character is
                 // dropped.
-                int totalLenght = ReverseIntPart.Length + (FormattedIntPart.Length - 1);
+                int totalLenght = Sign.Length + ReverseIntPart.Length + (FormattedIntPart.Length - 1);
                 if(totalLenght > IntPartLength) result[0] = result[0].Substring(totalLenght - IntPartLength, result[0].Length - (totalLenght - IntPartLength));
             }
             

@@ -188,17 +188,10 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 			{
 				return BbanValidationReturnCodes.InvalidLength;
 			}
+			// The first character is the CIN of ABI, CAB and account.
 			try
 			{
-				string s2 = GetIbanControlCode(t);
-				int r;
-				while (s2.Length > 6)
-				{
-					r = int.Parse(s2.Substring(0, 6)) % 97;
-					s2 = r + s2.Substring(6);
-				}
-				r = int.Parse(s2) % 97;
-				if (r != 1)
+				if (CalculateCin(t.Substring(L_CIN, L_ABI), t.Substring(L_CIN + L_ABI, L_CAB), t.Substring(L_CIN + L_ABI + L_CAB)) != t.Substring(0, L_CIN))
 				{
 					return BbanValidationReturnCodes.InvalidControlCodeCheck;
 				}
@@ -241,6 +234,7 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 			IbanValidationReturnCodes iBANValid = ValidateItalianIBAN(iban);
 			if (iBANValid != IbanValidationReturnCodes.IbanIsValid)
 				return iBANValid;
+			iban = iban.Trim().ToUpper();
 
 			//Nomi delle sottostringhe
 			string countryCode = iban.Substring(0, L_COUNTRY_CODE);
@@ -264,6 +258,7 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 			BbanValidationReturnCodes iBANValid = ValidateItalianBBAN(bban);
 			if (iBANValid != BbanValidationReturnCodes.BbanIsValid)
 				return iBANValid;
+			bban = bban.Trim().ToUpper();
 
 			//Nomi delle sottostringhe
 			string cin = bban.Substring(0, L_CIN);

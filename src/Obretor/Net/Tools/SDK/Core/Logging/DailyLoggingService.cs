@@ -55,7 +55,7 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             _FilePrefix = FilePrefix;
 
             _FileSuffix = FileSuffix.TrimEnd();
-            if (!_FileSuffix.EndsWith("."))
+            if (_FileSuffix.EndsWith("."))
             {
                 _FileSuffix = _FileSuffix.TrimEnd('.');
             }

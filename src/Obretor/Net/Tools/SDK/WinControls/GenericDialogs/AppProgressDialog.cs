@@ -35,7 +35,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
 
             // Reading F here creates the form.
             this.F.AppTitleLabel.Text = AppTitle;
-            this.F.CloseDialogRequested += new EventHandler(this.Form_CloseDialogRequestedHandler);
         }
 
 
@@ -47,8 +46,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
             container.Add(this);
 
             this.InitializeComponent();
-
-            this.F.CloseDialogRequested += new EventHandler(this.Form_CloseDialogRequestedHandler);
         }
 
         /// <summary>
@@ -86,7 +83,8 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
         #region properties
 
         /// <summary>
-        /// Always yields a form, creating one on first use or after Close.
+        /// Always yields a form, creating one on first use or after Close; each new form's close
+        /// button is relayed through CloseDialogRequested.
         /// </summary>
         private AppProgressDialogForm F
         {
@@ -95,6 +93,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
                 if (this._F == null)
                 {
                     this._F = new AppProgressDialogForm();
+                    this._F.CloseDialogRequested += new EventHandler(this.Form_CloseDialogRequestedHandler);
                 }
 
                 return this._F;
