@@ -136,7 +136,7 @@ namespace PellaRen.Tests
         }
 
         [Fact]
-        public void New_folder_asks_the_name_and_asks_before_replacing_one()
+        public void New_folder_asks_the_name_and_asks_before_replacing_a_folder()
         {
             Directory.CreateDirectory(Path.Combine(folder, "esiste"));
             File.WriteAllText(Path.Combine(folder, "esiste", "vecchio.txt"), "x");

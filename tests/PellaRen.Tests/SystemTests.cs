@@ -50,7 +50,7 @@ namespace PellaRen.Tests
     public class SystemTests
     {
         [Fact]
-        public void A_file_exists_at_an_http_uri_only_when_HEAD_answers_200()
+        public async Task A_file_exists_at_an_http_uri_only_when_HEAD_answers_200()
         {
             var listener = new HttpListener();
             int port = 18000 + Process.GetCurrentProcess().Id % 1000;
@@ -72,7 +72,7 @@ namespace PellaRen.Tests
                 Assert.False(NetUtils.CheckUriToFileExistence(root + "manca.pdf", new NetworkCredential("u", "p"), null, 2000));
                 Assert.False(NetUtils.CheckUriToFileExistence("https://127.0.0.1:1/c.pdf", null, null));
                 Assert.NotNull(NetUtils.GetDefaultProxy());
-                Assert.True(server.Wait(5000));
+                Assert.Same(server, await Task.WhenAny(server, Task.Delay(5000)));
             }
             finally
             {
