@@ -124,13 +124,13 @@ namespace PellaRen.Tests
             Assert.Equal(DialogResult.OK, Drive(() => dialog.ShowDialog(), On("OpenFileDialogForm", f =>
             {
                 foreach (ListViewItem item in List(f).Items) item.Selected = item.Text != "cartella";
-                Assert.Equal(2, SaveFileDialogFormNames(Find<ComboBox>(f, "FileNamesField").Text));
+                Assert.Equal(2, QuotedNames(Find<ComboBox>(f, "FileNamesField").Text));
                 Click(f, "OkButton");
             })));
             Assert.Equal(new[] { "a.txt", "b.pdf" }, dialog.FileNames.Select(Path.GetFileName).OrderBy(n => n));
         }
 
-        private static int SaveFileDialogFormNames(string field)
+        private static int QuotedNames(string field)
         {
             return field.Split('"').Count(part => part.Trim().Length > 0);
         }

@@ -1,5 +1,4 @@
 using Obretor.Net.Tools.SDK.Core;
-using Obretor.Net.Tools.SDK.Core.ExtensionMethods;
 using Obretor.Net.Tools.SDK.WinControls.Properties;
 
 namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
