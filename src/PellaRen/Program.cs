@@ -107,9 +107,9 @@ namespace PellaRen
             try
             {
                 l_filenum = 0;
-                // The whole command tail is taken as the file path, so a quoted or multi-word
-                // argument is passed through unchanged.
-                l_cmdFile = Interaction.Command();
+                // The whole command tail is taken as the file path, so a multi-word argument is
+                // passed through; the quotes around a path with spaces are dropped.
+                l_cmdFile = Interaction.Command().Trim().Trim('"');
 
                 l_strOutBuffer = string.Empty;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Obretor.Net.Tools.SDK.WinControls.GenericDialogs;
 using Xunit;
@@ -71,6 +72,7 @@ namespace PellaRen.Tests
             form.Close();
             Assert.True(form.Visible);
             dialog.Close();
+            Assert.False(dialog.CurrentActionControl.IsDisposed);
         }
 
         [Fact]
@@ -151,6 +153,18 @@ namespace PellaRen.Tests
             Assert.Equal(Path.Combine(folder, "sotto", "dentro.txt"), Temp.Unix(dialog.FileName));
 
             Assert.Throws<ArgumentException>(() => dialog.Filter = "Testo|*.txt|Senza filtro");
+
+            // No filter lists every file; a preset name is offered; a name with a subfolder is
+            // saved in that subfolder of the folder shown.
+            var plain = new Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs.SaveFileDialog { InitialDirectory = folder, Filter = "", FileName = "proposto.txt" };
+            Assert.Equal(DialogResult.OK, Drive(() => plain.ShowDialog(), On("SaveFileDialogForm", f =>
+            {
+                Assert.Equal("proposto.txt", Find<ComboBox>(f, "FileNamesField").Text);
+                Assert.Contains(((ListView)Find<Control>(f, "FSBrowser").Controls[0]).Items.Cast<ListViewItem>(), i => i.Text == "esistente.txt");
+                Find<ComboBox>(f, "FileNamesField").Text = "sotto\\altro.txt";
+                Click(f, "OkButton");
+            })));
+            Assert.Equal(Path.Combine(folder, "sotto", "altro.txt"), Temp.Unix(plain.FileName));
         }
     }
 }

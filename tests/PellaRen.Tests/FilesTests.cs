@@ -25,6 +25,7 @@ namespace PellaRen.Tests
         {
             Assert.True(FilesUtils.CheckNameValidity("nota.txt"));
             Assert.False(FilesUtils.CheckNameValidity("no\0ta.txt"));
+            Assert.False(FilesUtils.CheckNameValidity("no/ta.txt"));
             Assert.False(FilesUtils.CheckNameValidity(" "));
 
             Assert.Equal("pippo1.txt", FilesUtils.GetNotExistentFileName(folder, "pippo", "", ".txt", FilesUtils.NotExistentFileNameIdentifiers.ByIndex));
@@ -84,6 +85,7 @@ namespace PellaRen.Tests
             Assert.Throws<DirectoryNotFoundException>(() => DirectoriesUtils.Copy(Path.Combine(folder, "manca"), target, true, true));
             Assert.True(DirectoriesUtils.CheckNameValidity("cartella"));
             Assert.False(DirectoriesUtils.CheckNameValidity(""));
+            Assert.False(DirectoriesUtils.CheckNameValidity("car/tella"));
         }
     }
 }

@@ -67,6 +67,11 @@ namespace PellaRen.Tests
             Assert.Equal("x-y-", "xAAyaa".Replace("aa", "-", true));
             Assert.Equal("ab", "xxabxx".Trim("x", StringComparison.Ordinal));
             Assert.Equal("ab", "--ab".ReplaceStart("--", "", StringComparison.Ordinal));
+            Assert.Equal("++ab", "--ab".ReplaceStart("--", "++", StringComparison.Ordinal));
+            Assert.Equal("ab!", "ab?".ReplaceEnd("?", "!", StringComparison.Ordinal));
+            var emptyTrim = System.Threading.Tasks.Task.Run(() => "ab".Trim("", StringComparison.Ordinal));
+            Assert.True(emptyTrim.Wait(5000));
+            Assert.Equal("ab", emptyTrim.Result);
             Assert.Equal("cba", "abc".Reverse());
             Assert.Equal(new[] { "abc", "def", "g" }, "abcdefg".SplitOnfixedLengthSubStrings(3));
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", "abc".GetMD5HashCode());

@@ -101,6 +101,16 @@ namespace PellaRen.Tests
                 Xdotool.RunPumping(string.Format("mousemove {0} {1} click --repeat 2 --delay 80 1", pdf.X, pdf.Y));
             })));
             Assert.Equal(Path.Combine(folder, "b.pdf"), Temp.Unix(dialog.FileName));
+
+            // No filter lists every file, and a preset name is offered and taken with OK.
+            var plain = new Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs.OpenFileDialog { InitialDirectory = folder, Filter = "", FileName = "a.txt" };
+            Assert.Equal(DialogResult.OK, Drive(() => plain.ShowDialog(), On("OpenFileDialogForm", f =>
+            {
+                Assert.Equal(new[] { "a.txt", "b.pdf" }, Names(f).Skip(1).OrderBy(n => n));
+                Assert.Equal("a.txt", Find<ComboBox>(f, "FileNamesField").Text);
+                Click(f, "OkButton");
+            })));
+            Assert.Equal(Path.Combine(folder, "a.txt"), Temp.Unix(plain.FileName));
         }
 
         [Fact]

@@ -68,6 +68,11 @@ namespace PellaRen.Tests
             Assert.Empty(app.CirFiles);
             Assert.Contains("Applicazione avviata con la seguente linea di comando: [" + file + "]", app.Log);
             Assert.Contains("Applicazione terminata", app.Log);
+
+            // A path with spaces reaches the program quoted, and is read all the same.
+            app.Start(app.WriteFile("file con spazi.txt", "LOCALE\r\n"), Trace);
+            Assert.Equal(0, app.WaitForExit());
+            Assert.StartsWith("LOCALE\r\n@OBRETOR=PELLAREN\r\n", Clipboard(app.Output));
         }
 
         [Fact]

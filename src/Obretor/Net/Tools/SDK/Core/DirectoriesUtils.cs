@@ -18,10 +18,10 @@ namespace Obretor.Net.Tools.SDK.Core
         public static void CopyAsSubDirectory(string DirectoryPath, string DestinationPath, bool Overwrite, bool Recoursive)
         {
 
-            var l_destSubDir = PathsUtils.CombineWinPath(DestinationPath, Path.GetFileName(DirectoryPath));
+            // Separators at the end of the source are dropped, so its last segment names the
+            // subfolder.
+            var l_destSubDir = PathsUtils.CombineWinPath(DestinationPath, Path.GetFileName(DirectoryPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)));
 
-            // A source path ending in a separator gives an empty name, so the contents land
-            // directly in DestinationPath.
             Copy(DirectoryPath, l_destSubDir, Overwrite, Recoursive);
         } 
         #endregion
@@ -70,17 +70,13 @@ namespace Obretor.Net.Tools.SDK.Core
         #endregion
 
         #region CheckNameValidity
-        /// <summary>
-        /// Checks only the invalid path characters; file-name-only characters such as '*' still
-        /// pass.
-        /// </summary>
         public static bool CheckNameValidity(string DirectoryName)
         {
             // The path mustn't be empty or null, nor contain any invalid char.
             if (DirectoryName.IsNullOrWhitespaces()) return false;
 
             // Invalid chars.
-            char[] l_invPathChars = Path.GetInvalidPathChars();
+            char[] l_invPathChars = Path.GetInvalidFileNameChars();
 
             foreach (var ch in DirectoryName.ToCharArray())
             {

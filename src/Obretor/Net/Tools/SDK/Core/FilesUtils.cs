@@ -73,7 +73,7 @@ namespace Obretor.Net.Tools.SDK.Core
 		{
 			if (StringExtensions.IsNullOrWhitespaces(FileName)) return false;
 
-			var charArray = Path.GetInvalidPathChars();
+			var charArray = Path.GetInvalidFileNameChars();
 			char[] fileNameChars = FileName.ToCharArray();
 
 			foreach (char fileChr in fileNameChars)

@@ -90,8 +90,8 @@ namespace Obretor.Net.Tools.SDK.Core
             {
                 foreach (var destProperty in destinationType.GetProperties())
                 {
-                    // Read-only destination properties are skipped.
-                    if (destProperty.CanWrite)
+                    // Read-only destination properties and indexers are skipped.
+                    if (destProperty.CanWrite && destProperty.GetIndexParameters().Length == 0)
                     {
                         foreach (var sourceProperty in sourceType.GetProperties())
                         {
@@ -156,7 +156,7 @@ namespace Obretor.Net.Tools.SDK.Core
         /// <returns></returns>
         public static string ConvertToXML(object obj, bool omitXmlDeclaration, Encoding textEncoding)
         {
-            return ConvertToXML(obj, omitXmlDeclaration, false, Encoding.UTF8, false);
+            return ConvertToXML(obj, omitXmlDeclaration, false, textEncoding, false);
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Obretor.Net.Tools.SDK.Core
         /// <returns></returns>
         public static string ConvertToXML(object obj, bool omitXmlDeclaration, bool omitRootAttributes, Encoding textEncoding)
         {
-            return ConvertToXML(obj, omitXmlDeclaration, omitRootAttributes, Encoding.UTF8, false);
+            return ConvertToXML(obj, omitXmlDeclaration, omitRootAttributes, textEncoding, false);
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace Obretor.Net.Tools.SDK.Core
                 XmlWriterSettings xmlWriterSettings = new XmlWriterSettings();
                 xmlWriterSettings.IndentChars = "\t";
                 xmlWriterSettings.Indent = true;
-                xmlWriterSettings.Encoding = Encoding.UTF8;
+                xmlWriterSettings.Encoding = textEncoding;
                 xmlWriterSettings.OmitXmlDeclaration = omitXmlDeclaration;
 
                 XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
@@ -205,7 +205,7 @@ namespace Obretor.Net.Tools.SDK.Core
                 string resultXmlString = String.Empty;
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
-                    using (StreamWriter streamWriter = new StreamWriter(memoryStream, Encoding.UTF8))
+                    using (StreamWriter streamWriter = new StreamWriter(memoryStream, textEncoding))
                     {
                         using (XmlWriter xmlWriter = XmlTextWriter.Create(streamWriter, xmlWriterSettings))
                         {
@@ -215,11 +215,12 @@ namespace Obretor.Net.Tools.SDK.Core
                         // The XmlWriter is closed first, so all it holds reaches the StreamWriter,
                         // which is flushed before the stream is read back. The UTF-8 byte-order
                         // mark written first by the StreamWriter is detected and dropped by the
-                        // StreamReader, so the string starts with the XML itself.
+                        // StreamReader, so the string starts with the XML itself; other encodings are
+                        // read back with the one they were written in.
                         streamWriter.Flush();
                         memoryStream.Position = 0;
 
-                        using (StreamReader srStreamReader = new StreamReader(memoryStream))
+                        using (StreamReader srStreamReader = new StreamReader(memoryStream, textEncoding))
                         {
                             resultXmlString = srStreamReader.ReadToEnd();
                         }
@@ -303,10 +304,13 @@ namespace Obretor.Net.Tools.SDK.Core
 
             T newInstance = GetInstanceFromXML<T>(xml);                             
             // Only properties are copied, so public fields of objectToLoad keep their values and
-            // the caller's reference is left unchanged. CopyMembers requires the parsed instance
-            // to have the same runtime type as objectToLoad, so loading into a derived instance
-            // throws ArgumentException.
-            if (objectToLoad != null) CopyMembers(newInstance, objectToLoad, true, false);         
+            // the caller's reference is left unchanged; a value type is copied through a box and
+            // then written back. CopyMembers requires the parsed instance to have the same
+            // runtime type as objectToLoad, so loading into a derived instance throws
+            // ArgumentException.
+            object target = objectToLoad;
+            if (objectToLoad != null) CopyMembers(newInstance, target, true, false);
+            objectToLoad = (T)target;
         }
         #endregion
     }

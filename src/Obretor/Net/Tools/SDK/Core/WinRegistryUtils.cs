@@ -13,8 +13,10 @@ namespace Obretor.Net.Tools.SDK.Core
         {
             try
             {
-                RegistryKey loKey = rootKey == null ? null : rootKey.OpenSubKey(subKey, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ExecuteKey);
-                return loKey == null ? defaultValue : loKey.GetValue(valueName, defaultValue);
+                using (RegistryKey loKey = rootKey == null ? null : rootKey.OpenSubKey(subKey, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ExecuteKey))
+                {
+                    return loKey == null ? defaultValue : loKey.GetValue(valueName, defaultValue);
+                }
             }
             catch
             {

@@ -53,6 +53,8 @@ namespace Obretor.Net.Tools.SDK.Core.Configuration
 				if (!File.Exists(_IniFilePath))
 					return;
 
+				Keys.Clear();
+				Values.Clear();
 				Parse(File.ReadAllLines(_IniFilePath));
 
 				_Loaded = true;

@@ -124,16 +124,17 @@ namespace Obretor.Net.Tools.SDK.Core.ExtensionMethods
 		}
 
 		/// <summary>
-		/// Removes one leading oldValue when present; otherwise v is returned unchanged.
+		/// Replaces one leading oldValue with newValue when present; otherwise v is returned
+		/// unchanged.
 		/// </summary>
 		public static string ReplaceStart(this string v, string oldValue, string newValue, StringComparison comparisonType)
 		{
-			return (v.StartsWith(oldValue, comparisonType)) ? v.Substring(oldValue.Length, v.Length - oldValue.Length) : v;
+			return (v.StartsWith(oldValue, comparisonType)) ? newValue + v.Substring(oldValue.Length, v.Length - oldValue.Length) : v;
 		}
 
 		public static string ReplaceEnd(this string v, string oldValue, string newValue, StringComparison comparisonType)
 		{
-			return (v.EndsWith(oldValue, comparisonType)) ? v.Substring(0, v.Length - oldValue.Length) : v;
+			return (v.EndsWith(oldValue, comparisonType)) ? v.Substring(0, v.Length - oldValue.Length) + newValue : v;
 		}
 
 		/// <summary>
@@ -145,6 +146,7 @@ namespace Obretor.Net.Tools.SDK.Core.ExtensionMethods
 			var md5Hasher = new MD5CryptoServiceProvider();
 			var data = System.Text.Encoding.ASCII.GetBytes(v);
 			data = md5Hasher.ComputeHash(data);
+			md5Hasher.Dispose();
 			string result = "";
 
 			for (int i = 0; i <= data.Length - 1; i++)
@@ -219,7 +221,7 @@ namespace Obretor.Net.Tools.SDK.Core.ExtensionMethods
 		/// </summary>
 		public static string TrimStart(this string v, string trimString, StringComparison comparisonType)
 		{
-			if (string.IsNullOrEmpty(v)) return v;
+			if (string.IsNullOrEmpty(v) || string.IsNullOrEmpty(trimString)) return v;
 			string t = v;
 
 			while (t.StartsWith(trimString, comparisonType))
@@ -232,7 +234,7 @@ namespace Obretor.Net.Tools.SDK.Core.ExtensionMethods
 
 		public static string TrimEnd(this string v, string trimString, StringComparison comparisonType)
 		{
-			if (string.IsNullOrEmpty(v)) return v;
+			if (string.IsNullOrEmpty(v) || string.IsNullOrEmpty(trimString)) return v;
 			string t = v;
 
 			while (t.EndsWith(trimString, comparisonType))

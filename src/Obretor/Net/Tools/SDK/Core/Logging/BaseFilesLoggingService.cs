@@ -129,9 +129,9 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
         }
         public virtual void AppendFormatError(string msg, params string[] paramsList)
         {
-            String.Format("[{0}]\r\n{1}", GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod()), msg);
+            String qualifiedMsg = String.Format("[{0}]\r\n{1}", GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod()), String.Format(msg, paramsList));
 
-            LogInfo log = new LogInfo(LogTypes.ErrorLog, String.Format(msg, paramsList));
+            LogInfo log = new LogInfo(LogTypes.ErrorLog, qualifiedMsg);
 
             Append(log);
         }
@@ -171,9 +171,9 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
         }
         public virtual void AppendFormatFatal(string msg, params string[] paramsList)
         {
-            String.Format("[{0}]\r\n{1}", GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod()), msg);
+            String qualifiedMsg = String.Format("[{0}]\r\n{1}", GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod()), String.Format(msg, paramsList));
 
-            LogInfo log = new LogInfo(LogTypes.FatalError, String.Format(msg, paramsList));
+            LogInfo log = new LogInfo(LogTypes.FatalError, qualifiedMsg);
 
             Append(log);
         }

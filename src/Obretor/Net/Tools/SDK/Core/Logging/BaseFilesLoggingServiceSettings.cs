@@ -115,12 +115,12 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
         internal const BaseFilesLoggingService.LogFileRollingStyles DEFAULT__ROLLING_STYLE = BaseFilesLoggingService.LogFileRollingStyles.Size;
 
         /// <summary>
-        /// This text and DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES are separate constants, and the byte
-        /// field starts from the 1 MB constant. Only the MaximumFileSize setter recalculates the
-        /// byte value from the text.
+        /// This text and DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES are separate constants and must
+        /// state the same size. Only the MaximumFileSize setter recalculates the byte value from
+        /// the text.
         /// </summary>
         internal const string DEFAULT__MAXIMUM_FILE_SIZE = "10Mb";
-        internal const int DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES = (1 * 1024 * 1024); // 1Mb.
+        internal const int DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES = (10 * 1024 * 1024); // 10Mb.
 
         internal const string DEFAULT__FILES_EXTENSION = ".log.csv";
         internal const string DEFAULT__DATE_ROLLING_STYLE_DAILY_FORMAT = @"yyyyMMdd";

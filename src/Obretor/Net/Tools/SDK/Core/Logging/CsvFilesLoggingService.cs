@@ -142,18 +142,21 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             }
             if (_Settings.LogConfiguration.WriteUserName)
             {
-                builder.AppendFormat("{0};", (WindowsIdentity.GetCurrent().Name));
+                using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
+                {
+                    builder.AppendFormat("{0};", (identity.Name));
+                }
             }
             string s1 = log.Message;
             if (replacementStringWhenEqualToFieldsSeparator != null)
             {
                 s1 = s1.Replace(";", replacementStringWhenEqualToFieldsSeparator);
             }
-            // Each double quote becomes three, for example a"b becomes a"""b.
-            s1 = s1.Replace("\"", "\"\"\"");
+            // Each double quote is doubled, for example a"b becomes a""b.
+            s1 = s1.Replace("\"", "\"\"");
             // Quoting applies after the replacement and after trimming, so a message with a line
-            // break becomes one quoted field.
-            if (s1.IndexOf(';') >= 0 || s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
+            // break or a quote becomes one quoted field.
+            if (s1.IndexOf(';') >= 0 || s1.IndexOf('"') >= 0 || s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
             {
                 s1 = string.Format(@"""{0}""", s1.Trim());
             }

@@ -99,10 +99,6 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
         #endregion
 
         #region Methods.
-        /// <summary>
-        /// Unlike GenerateLog, this header has no user column, so headers and rows differ when
-        /// WriteUserName is on.
-        /// </summary>
         protected override string GenerateFileHeader()
         {
             StringBuilder builder = new StringBuilder();
@@ -122,6 +118,10 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             if (_Settings.LogConfiguration.WriteType)
             {
                 builder.Append("[TYPE]\t");
+            }
+            if (_Settings.LogConfiguration.WriteUserName)
+            {
+                builder.Append("[USER]\t");
             }
             builder.Append("[MESSAGE]");
             return builder.ToString();
@@ -166,7 +166,10 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             }
             if (_Settings.LogConfiguration.WriteUserName)
             {
-                builder.AppendFormat("{0}\t", (WindowsIdentity.GetCurrent().Name));
+                using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
+                {
+                    builder.AppendFormat("{0}\t", (identity.Name));
+                }
             }
             string s1 = log.Message;
 
@@ -174,13 +177,13 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             {
                 s1 = s1.Replace("\t", replacementStringWhenEqualToFieldsSeparator);
             }
-            // Splitting on \n drops empty lines. Each part has \r removed and is trimmed, and
-            // later parts are prefixed with the blank indentation line. For "a\r\n\r\nb" this
-            // writes "a" and then an indented "b".
+            // Splitting on \r and \n drops empty lines. Each part is trimmed, and later parts are
+            // prefixed with the blank indentation line. For "a\r\n\r\nb" this writes "a" and
+            // then an indented "b"; a message of line breaks alone writes an empty line.
             if (s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
             {
-                string[] strs = s1.Split("\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                builder.AppendLine(strs[0].Replace("\r", "").Trim());
+                string[] strs = s1.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                builder.AppendLine(strs.Length == 0 ? string.Empty : strs[0].Replace("\r", "").Trim());
                 for (int i = 1; i <= strs.GetUpperBound(0); i++)
                 {
                     strs[i] = strs[i].Replace("\r", "").Trim();

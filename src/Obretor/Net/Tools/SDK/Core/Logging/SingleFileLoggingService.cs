@@ -83,7 +83,7 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
 
             try
             {
-                if (_LogDirPath.IsNullOrWhitespaces()
+                if (!_LogDirPath.IsNullOrWhitespaces()
                     && !(Directory.Exists(_LogDirPath))
                 )
                 {

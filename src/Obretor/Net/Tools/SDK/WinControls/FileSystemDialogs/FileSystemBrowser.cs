@@ -376,7 +376,9 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
                 MainListView.Items.Clear();
 
                 // Image lists are rebuilt on each load, so icons keyed by file name do not pile up
-                // across folders.
+                // across folders; the previous ones are disposed.
+                if (CurrentDirSmallImages != null) CurrentDirSmallImages.Dispose();
+                if (CurrentDirLargeImages != null) CurrentDirLargeImages.Dispose();
                 CurrentDirSmallImages = new ImageList();
                 CurrentDirSmallImages.ImageSize = new Size(16, 16);
                 CurrentDirSmallImages.ColorDepth = ColorDepth.Depth32Bit;
@@ -391,7 +393,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
                 MainListView.LargeImageList = CurrentDirLargeImages;
 
                 // Hidden entries are skipped. Folders are added before files, so they always
-                // appear first; the filter applies only to files.
+                // appear first; the filter applies only to files, and no filter lists them all.
                 foreach (DirectoryInfo SubDir in DirInfoObj.GetDirectories())
                 {
                     if ((SubDir.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden)
@@ -402,7 +404,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 
                 }
 
-                foreach (FileInfo SubFile in DirInfoObj.GetFiles(this.Filter))
+                foreach (FileInfo SubFile in DirInfoObj.GetFiles(this.Filter.Length > 0 ? this.Filter : "*"))
                 {
                     if ((SubFile.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden)
                     {
@@ -493,10 +495,9 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             ListViewItem Item = new ListViewItem();
 
             Item.Text = f.Name;
-            // Both icons are added to the small image list under the same file name key, so the
-            // key resolves to the first one added.
+            // Each icon goes to the image list of its size under the file name key.
             this.CurrentDirSmallImages.Images.Add(f.Name, f.FullName.GetFileIcon(FilesUtils.FileIconSizes.SmallIcon));
-            this.CurrentDirSmallImages.Images.Add(f.Name, f.FullName.GetFileIcon(FilesUtils.FileIconSizes.LargeIcon));
+            this.CurrentDirLargeImages.Images.Add(f.Name, f.FullName.GetFileIcon(FilesUtils.FileIconSizes.LargeIcon));
             // Files use their own name as image key; folders use the shared "<FOLDER>" key.
             Item.ImageKey = f.Name;
             Item.SubItems.Add(f.LastWriteTime.ToString("dd/MM/yyyy HH:mm"));

@@ -87,7 +87,8 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             get { return _Filter; }
             set
             {
-                string[] Data = value.Trim().Trim('|').Split('|');
+                value = value ?? string.Empty;
+                string[] Data = value.Trim().Trim('|').Length == 0 ? new string[0] : value.Trim().Trim('|').Split('|');
                 if ((Data.Length % 2) != 0)
                 {
                     throw new System.ArgumentException("La stringa di filtro fornita non è valida.");
@@ -198,6 +199,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         {
             FSBrowser.BeginInit();
             DialogResult = System.Windows.Forms.DialogResult.None;
+            string PresetFileName = FileName;
 
             // A missing initial directory falls back to the Desktop, as in SaveFileDialogForm.
             if (System.IO.Directory.Exists(InitialDirectory))
@@ -219,6 +221,10 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             FSBrowser.EndInit();
             EventsSuspended = false;
             FSBrowser.Reload();
+            // The first listing clears the name field, so a FileName set by the caller is put
+            // back there afterwards.
+            FileNamesField.Text = PresetFileName;
+            _FileName = PresetFileName;
         }
 
         private void PreviousButton_Click(object sender, System.EventArgs e)

@@ -208,10 +208,14 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 		[System.Diagnostics.DebuggerNonUserCode]
 		protected override void Dispose(bool disposing)
 		{
-			// Only the components container is disposed here; the cached form is not.
+			// The components container and the cached form are disposed here.
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && _dialog != null)
+			{
+				_dialog.Dispose();
 			}
 			base.Dispose(disposing);
 		}

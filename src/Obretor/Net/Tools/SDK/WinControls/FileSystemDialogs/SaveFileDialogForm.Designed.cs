@@ -219,9 +219,10 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         private void InitializeFiltersList(string value)
         {
             // Leading and trailing bars are trimmed before splitting, so "Testo|*.txt|" yields two
-            // parts; any odd part count (a description without a pattern) is rejected before the
-            // combo is touched.
-            string[] Data = value.Trim().Trim('|').Split('|');
+            // parts and a null or empty filter none; any odd part count (a description without a
+            // pattern) is rejected before the combo is touched.
+            value = value.GetNotNull();
+            string[] Data = value.Trim().Trim('|').Length == 0 ? new string[0] : value.Trim().Trim('|').Split('|');
             if ((Data.Length % 2) != 0)
             {
                 throw new System.ArgumentException("La stringa di filtro fornita non è valida.");
@@ -275,9 +276,9 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
                 }
 
                 string SelectedItemFullName;
-                // A backslash is taken as a sign of a full or relative path typed by the user;
-                // otherwise the name is resolved against the folder shown in the browser.
-                if (Paths[0].IndexOf("\\") >= 0)
+                // A rooted path typed by the user is taken as it is; any other name, also one with
+                // a subfolder, is resolved against the folder shown in the browser.
+                if (System.IO.Path.IsPathRooted(Paths[0]))
                 {
                     SelectedItemFullName = Paths[0];
                 }
@@ -301,7 +302,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
                 }
 
                 string Path = Paths[0];
-                if (Paths[0].IndexOf("\\") < 0)
+                if (!System.IO.Path.IsPathRooted(Paths[0]))
                 {
                     Path = PathsUtils.CombineWinPath(FSBrowser.CurrentPath, Paths[0]);
                 }
@@ -439,6 +440,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             // listing.
             BeginInit();
             DialogResult = System.Windows.Forms.DialogResult.None;
+            string PresetFileName = FileName;
 
             // A missing or invalid initial directory falls back to the Desktop.
             if (System.IO.Directory.Exists(InitialDirectory))
@@ -475,6 +477,10 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             // update the buttons and fields for the first listing.
             EventsSuspended = false;
             FSBrowser.Reload();
+            // The first listing clears the name field, so a FileName set by the caller is put
+            // back there afterwards.
+            FileNamesField.Text = PresetFileName;
+            _FileName = PresetFileName;
         }
 
         private void PreviousButton_Click(object sender, System.EventArgs e)

@@ -50,7 +50,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
 
         /// <summary>
         /// Calls made through an IDisposable reference run this, which closes and disposes the
-        /// form. Dispose(bool) below disposes only the components container.
+        /// form. Dispose(bool) below disposes the form and the components container.
         /// </summary>
         void IDisposable.Dispose()
         {
@@ -67,6 +67,11 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing && (this._F != null))
+            {
+                this._F.Dispose();
+                this._F = null;
             }
             base.Dispose(disposing);
         }
@@ -186,13 +191,13 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
         }
 
         /// <summary>
-        /// Reads _F directly, so no form is created here.
+        /// Like the other properties, reads F, so after Close a new form is created.
         /// </summary>
         public Label CurrentActionControl
         {
             get
             {
-                return this._F.CurrentActionLabel;
+                return this.F.CurrentActionLabel;
             }
         }
 
@@ -200,7 +205,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
         {
             get
             {
-                return this._F.ProgressLine1Label;
+                return this.F.ProgressLine1Label;
             }
         }
 
@@ -208,7 +213,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
         {
             get
             {
-                return this._F.ProgressLine2Label;
+                return this.F.ProgressLine2Label;
             }
         }
 

@@ -28,22 +28,23 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
         /// </summary>
         public static String Show(Form Owner, String Message, String Title, String DefaultValue)
         {
-            InputBoxForm ipbf = new InputBoxForm(Title, Message, DefaultValue);
+            using (InputBoxForm ipbf = new InputBoxForm(Title, Message, DefaultValue))
+            {
+                // Without an owner the designer's CenterParent has nothing to center on, so the
+                // screen is used.
+                if (Owner == null)
+                {
+                    ipbf.StartPosition = FormStartPosition.CenterScreen;
+                }
 
-            // Without an owner the designer's CenterParent has nothing to center on, so the screen
-            // is used.
-            if (Owner == null)
-            {
-                ipbf.StartPosition = FormStartPosition.CenterScreen;
-            }
-
-            if (ipbf.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-            {
-                return ipbf.SelectedValue;
-            }
-            else
-            {
-                return null;
+                if (ipbf.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    return ipbf.SelectedValue;
+                }
+                else
+                {
+                    return null;
+                }
             }
         }
     }

@@ -111,25 +111,26 @@ namespace Obretor.Net.Tools.SDK.WinControls.GenericDialogs
         /// </summary>
         public DialogResult ShowDialog(IWin32Window owner)
         {
-            ProxyCredentialsDialogForm pcdf = new ProxyCredentialsDialogForm();
-
-            pcdf.Text = this.Title;
-            pcdf.MainBox.Text = this.SubTitle;
-            pcdf.UserNameField.Text = this._UserName;
-            pcdf.UserPasswordField.Text = this._UserPassword;
-            pcdf.DomainField.Text = this._DomainName;
-            pcdf.StartPosition = FormStartPosition.CenterParent;
-
-            DialogResult dr = pcdf.ShowDialog(owner);
-
-            if (dr == DialogResult.OK)
+            using (ProxyCredentialsDialogForm pcdf = new ProxyCredentialsDialogForm())
             {
-                this._UserName = pcdf.UserNameField.Text;
-                this._UserPassword = pcdf.UserPasswordField.Text;
-                this._DomainName = pcdf.DomainField.Text;
-            }
+                pcdf.Text = this.Title;
+                pcdf.MainBox.Text = this.SubTitle;
+                pcdf.UserNameField.Text = this._UserName;
+                pcdf.UserPasswordField.Text = this._UserPassword;
+                pcdf.DomainField.Text = this._DomainName;
+                pcdf.StartPosition = FormStartPosition.CenterParent;
 
-            return dr;
+                DialogResult dr = pcdf.ShowDialog(owner);
+
+                if (dr == DialogResult.OK)
+                {
+                    this._UserName = pcdf.UserNameField.Text;
+                    this._UserPassword = pcdf.UserPasswordField.Text;
+                    this._DomainName = pcdf.DomainField.Text;
+                }
+
+                return dr;
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -152,15 +152,8 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                     else
                     {
                         err = MAPIHelperInterop.MAPISendMail(IntPtr.Zero, IntPtr.Zero, msg,
-                            MAPIHelperInterop.MAPI_LOGON_UI | MAPI_DIALOG,
+                            MAPIHelperInterop.MAPI_LOGON_UI,
                             0);
-                    }
-
-                    // The attachment block must outlive MAPISendMail, so it is freed only after
-                    // the call returns.
-                    if (_files.Count > 0)
-                    {
-                        _DeallocFiles(msg);
                     }
 
                     if (err != SUCCESS_SUCCESS)
@@ -170,6 +163,12 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                 }
                 finally
                 {
+                    // The attachment block must outlive MAPISendMail, so it is freed only after
+                    // the call returns or fails.
+                    if (_files.Count > 0)
+                    {
+                        _DeallocFiles(msg);
+                    }
                     interopRecipientCollection.Dispose();
                 }
                 return string.Empty;

@@ -19,7 +19,7 @@ namespace Obretor.Net.Tools.SDK.Core.WinApiSupport.FilesManagement
                 // buffer zero, and the full 256 is still passed as the size.
                 byte[] buffer = new byte[256];
                 using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read)) { if (fs.Length >= 256)fs.Read(buffer, 0, 256); else fs.Read(buffer, 0, (int)fs.Length); }
-                IntPtr mimeTypePtr; FindMimeFromData(0, null, buffer, 256, null, 0, out mimeTypePtr, 0);
+                IntPtr mimeTypePtr; if (FindMimeFromData(0, null, buffer, 256, null, 0, out mimeTypePtr, 0) != 0) return "unknown/unknown";
                 // The result string lives in COM task memory and is freed here after it has been
                 // copied.
                 string mime = Marshal.PtrToStringUni(mimeTypePtr); Marshal.FreeCoTaskMem(mimeTypePtr);
