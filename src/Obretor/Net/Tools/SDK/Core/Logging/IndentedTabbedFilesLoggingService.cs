@@ -183,10 +183,10 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             if (s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
             {
                 string[] strs = s1.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                builder.AppendLine(strs.Length == 0 ? string.Empty : strs[0].Replace("\r", "").Trim());
+                builder.AppendLine(strs.Length == 0 ? string.Empty : strs[0].Trim());
                 for (int i = 1; i <= strs.GetUpperBound(0); i++)
                 {
-                    strs[i] = strs[i].Replace("\r", "").Trim();
+                    strs[i] = strs[i].Trim();
                     builder.AppendFormat("{0}{1}\r\n", IndentedTextFileEmptyLine, strs[i]);
                 }
             }

@@ -87,8 +87,8 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             get { return _Filter; }
             set
             {
-                value = value ?? string.Empty;
-                string[] Data = value.Trim().Trim('|').Length == 0 ? new string[0] : value.Trim().Trim('|').Split('|');
+                value = (value ?? string.Empty).Trim().Trim('|');
+                string[] Data = value.Length == 0 ? new string[0] : value.Split('|');
                 if ((Data.Length % 2) != 0)
                 {
                     throw new System.ArgumentException("La stringa di filtro fornita non è valida.");

@@ -221,8 +221,8 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             // Leading and trailing bars are trimmed before splitting, so "Testo|*.txt|" yields two
             // parts and a null or empty filter none; any odd part count (a description without a
             // pattern) is rejected before the combo is touched.
-            value = value.GetNotNull();
-            string[] Data = value.Trim().Trim('|').Length == 0 ? new string[0] : value.Trim().Trim('|').Split('|');
+            value = value.GetNotNull().Trim().Trim('|');
+            string[] Data = value.Length == 0 ? new string[0] : value.Split('|');
             if ((Data.Length % 2) != 0)
             {
                 throw new System.ArgumentException("La stringa di filtro fornita non è valida.");
