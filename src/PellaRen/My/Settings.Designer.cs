@@ -1,5 +1,0 @@
-#pragma warning disable CS1591
-
-namespace PellaRen.My
-{
-}
