@@ -183,8 +183,8 @@ namespace PellaRen
                         l_strBuffer = FileSystem.LineInput(1);
                         // The line length is converted to short, so a line longer than 32767
                         // characters makes the conversion throw.
-                        var loopTo = Conversions.ToShort(Strings.Len(l_strBuffer));
-                        for (short intpos = 1; intpos <= loopTo; intpos++)
+                        var l_lineLength = Conversions.ToShort(Strings.Len(l_strBuffer));
+                        for (short intpos = 1; intpos <= l_lineLength; intpos++)
                         {
                             // Each character above 127 is replaced through f_winpc. A character
                             // code above 255 would index past the 256-entry array.

@@ -24,13 +24,12 @@ namespace Obretor.Net.Tools.SDK.Core
 
         /// <summary>
         /// Returns true only when an http HEAD answers 200 or an ftp SIZE answers FileStatus. Any
-        /// other scheme, including https, and any error or timeout return false. fileNotValid holds
-        /// true when the file was found.
+        /// other scheme, including https, and any error or timeout return false.
         /// </summary>
         public static bool CheckUriToFileExistence(string fileUri, ICredentials credentials, WebProxy proxy, int Timeout)
         {
             Uri uri = new Uri(fileUri);
-            bool fileNotValid = false;
+            bool fileFound = false;
 
             switch (uri.Scheme.Trim().ToLower())
             {
@@ -48,10 +47,10 @@ namespace Obretor.Net.Tools.SDK.Core
                     try
                     {
                         HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-                        fileNotValid = httpResponse.StatusCode == HttpStatusCode.OK;
+                        fileFound = httpResponse.StatusCode == HttpStatusCode.OK;
                         httpResponse.Close();
                     }
-                    catch { fileNotValid = false;}
+                    catch { fileFound = false;}
                     break;
                 case "ftp":
 
@@ -67,11 +66,11 @@ namespace Obretor.Net.Tools.SDK.Core
 
                     try
                     {
-                        FtpWebResponse fileSize = (FtpWebResponse)webRequest.GetResponse();
-                        fileNotValid = fileSize.StatusCode == FtpStatusCode.FileStatus;
-                        fileSize.Close();
+                        FtpWebResponse ftpResponse = (FtpWebResponse)webRequest.GetResponse();
+                        fileFound = ftpResponse.StatusCode == FtpStatusCode.FileStatus;
+                        ftpResponse.Close();
                     }
-                    catch { fileNotValid = false; }
+                    catch { fileFound = false; }
 
                     break;
                 default: break;
@@ -80,7 +79,7 @@ namespace Obretor.Net.Tools.SDK.Core
 
             }
         
-            return fileNotValid;
+            return fileFound;
         }
     }
 }

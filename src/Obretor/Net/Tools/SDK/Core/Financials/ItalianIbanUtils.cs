@@ -255,9 +255,9 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 		/// </summary>
 		public static BbanValidationReturnCodes ScomposeBBAN(string bban, ref BankAccountDetails scomposedDetails)
 		{
-			BbanValidationReturnCodes iBANValid = ValidateItalianBBAN(bban);
-			if (iBANValid != BbanValidationReturnCodes.BbanIsValid)
-				return iBANValid;
+			BbanValidationReturnCodes bBANValid = ValidateItalianBBAN(bban);
+			if (bBANValid != BbanValidationReturnCodes.BbanIsValid)
+				return bBANValid;
 			bban = bban.Trim().ToUpper();
 
 			//Nomi delle sottostringhe
@@ -268,7 +268,7 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 
 			scomposedDetails = new BankAccountDetails(string.Empty, string.Empty, cin, abi, cab, conto);
 
-			return iBANValid;
+			return bBANValid;
 		}
 
 		// Calcolo del CIN IBAN
@@ -348,8 +348,8 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 		{
 			BankAccountDetails scomposedAccoutDetails = null;
 
-			BbanValidationReturnCodes iBANValid = ScomposeBBAN(bban, ref scomposedAccoutDetails);
-			if (iBANValid != BbanValidationReturnCodes.BbanIsValid)
+			BbanValidationReturnCodes bBANValid = ScomposeBBAN(bban, ref scomposedAccoutDetails);
+			if (bBANValid != BbanValidationReturnCodes.BbanIsValid)
 				return null;
 
 			return CalculateCin(scomposedAccoutDetails.Abi, scomposedAccoutDetails.Cab, scomposedAccoutDetails.AccountNumber);

@@ -480,7 +480,7 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
                 // having set that field.
                 FileInfo[] logFiles = logFilesDirectory.GetFiles(filter, SearchOption.TopDirectoryOnly);
                 DateTime lastAcceptableTime = DateTime.Now;
-                List<FileInfo> es = new List<FileInfo>();
+                List<FileInfo> oldLogFiles = new List<FileInfo>();
 
                 foreach (FileInfo f in logFiles)
                 {
@@ -489,12 +489,12 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
                     // value of 0 removes anything older than the current moment by any fraction of
                     // a day.
                     if (diff.TotalDays > this._Settings.DailyRolledLogsDuration)
-                        es.Add(f);
+                        oldLogFiles.Add(f);
                 }
 
                 // Deletion happens after the scan so the list being walked is not changed; any
                 // failure ends the whole run with false.
-                foreach (FileInfo f in es)
+                foreach (FileInfo f in oldLogFiles)
                 {
                     f.Delete();
                 }
@@ -532,7 +532,7 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
         }
         protected String GetFilePath(DateTime logDate, int? logIndex)
         {
-            String pk = String.Empty;
+            String fileName = String.Empty;
 
             //potential index
             String tmpFileSuffix = logIndex == null ? this._Settings.FileSuffix : String.Format("{0}~{1}", this._Settings.FileSuffix, logIndex.Value.ToString());
@@ -540,11 +540,11 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             switch (this._Settings.RollingStyle)
             {
                 case LogFileRollingStyles.None:
-                    pk = String.Format("{0}{1}{2}", this._Settings.FilePrefix, tmpFileSuffix, this._Settings.Extension);
+                    fileName = String.Format("{0}{1}{2}", this._Settings.FilePrefix, tmpFileSuffix, this._Settings.Extension);
                     break;
 
                 case LogFileRollingStyles.Size:
-                    pk = String.Format("{0}{1}{2}", this._Settings.FilePrefix, tmpFileSuffix, this._Settings.Extension);
+                    fileName = String.Format("{0}{1}{2}", this._Settings.FilePrefix, tmpFileSuffix, this._Settings.Extension);
                     break;
 
                 case LogFileRollingStyles.Date:
@@ -555,15 +555,15 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
                             // The configured date format decides when the name changes, so the
                             // file rolls whenever the formatted text for now differs from the
                             // current file's.
-                            pk = String.Format("{0}{1}{2}{3}", this._Settings.FilePrefix, logDate.ToString(this._Settings.DateRollingStyleDailyFormat), tmpFileSuffix, this._Settings.Extension);
+                            fileName = String.Format("{0}{1}{2}{3}", this._Settings.FilePrefix, logDate.ToString(this._Settings.DateRollingStyleDailyFormat), tmpFileSuffix, this._Settings.Extension);
                             break;
 
                         case LogFilePerDateRollingStyles.Monthly:
-                            pk = String.Format("{0}{1}{2}{3}", this._Settings.FilePrefix, logDate.ToString(this._Settings.DateRollingStyleMonthlyFormat), tmpFileSuffix, this._Settings.Extension);
+                            fileName = String.Format("{0}{1}{2}{3}", this._Settings.FilePrefix, logDate.ToString(this._Settings.DateRollingStyleMonthlyFormat), tmpFileSuffix, this._Settings.Extension);
                             break;
 
                         case LogFilePerDateRollingStyles.Yearly:
-                            pk = String.Format("{0}{1}{2}{3}", this._Settings.FilePrefix, logDate.ToString(this._Settings.DateRollingStyleYearlyFormat), tmpFileSuffix, this._Settings.Extension);
+                            fileName = String.Format("{0}{1}{2}{3}", this._Settings.FilePrefix, logDate.ToString(this._Settings.DateRollingStyleYearlyFormat), tmpFileSuffix, this._Settings.Extension);
                             break;
                     }
                     break;
@@ -573,7 +573,7 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
             }
 
             //get the path
-            return PathsUtils.CombineWinPath(new string[] { this._Settings.LogDirPath, pk });
+            return PathsUtils.CombineWinPath(new string[] { this._Settings.LogDirPath, fileName });
         }
 
         protected void InitializeCurrentFile()

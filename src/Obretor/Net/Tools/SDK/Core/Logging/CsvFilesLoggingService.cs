@@ -147,20 +147,20 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
                     builder.AppendFormat("{0};", (identity.Name));
                 }
             }
-            string s1 = log.Message;
+            string message = log.Message;
             if (replacementStringWhenEqualToFieldsSeparator != null)
             {
-                s1 = s1.Replace(";", replacementStringWhenEqualToFieldsSeparator);
+                message = message.Replace(";", replacementStringWhenEqualToFieldsSeparator);
             }
             // Each double quote is doubled, for example a"b becomes a""b.
-            s1 = s1.Replace("\"", "\"\"");
+            message = message.Replace("\"", "\"\"");
             // Quoting applies after the replacement and after trimming, so a message with a line
             // break or a quote becomes one quoted field.
-            if (s1.IndexOf(';') >= 0 || s1.IndexOf('"') >= 0 || s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
+            if (message.IndexOf(';') >= 0 || message.IndexOf('"') >= 0 || message.IndexOf("\r") >= 0 || message.IndexOf("\n") >= 0)
             {
-                s1 = string.Format(@"""{0}""", s1.Trim());
+                message = string.Format(@"""{0}""", message.Trim());
             }
-            builder.Append(s1.Trim());
+            builder.Append(message.Trim());
             return builder.ToString();
         }
         #endregion

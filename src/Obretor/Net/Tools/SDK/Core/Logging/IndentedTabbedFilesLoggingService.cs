@@ -77,10 +77,9 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
                 if (_IndentedTextFileEmptyLine == null)
                 {
                     BaseFilesLoggingService.LogInfo newContent = new BaseFilesLoggingService.LogInfo(BaseFilesLoggingService.LogTypes.DebugLog, "");
-                    string s1 = this.GenerateLog(newContent);
+                    string emptyLogLine = this.GenerateLog(newContent);
                     StringBuilder builder = new StringBuilder();
-                    char[] arrayS1 = s1.ToCharArray();
-                    foreach (char c in arrayS1)
+                    foreach (char c in emptyLogLine)
                     {
                         if (c != '\t')
                         {
@@ -171,28 +170,28 @@ namespace Obretor.Net.Tools.SDK.Core.Logging
                     builder.AppendFormat("{0}\t", (identity.Name));
                 }
             }
-            string s1 = log.Message;
+            string message = log.Message;
 
             if (replacementStringWhenEqualToFieldsSeparator != null)
             {
-                s1 = s1.Replace("\t", replacementStringWhenEqualToFieldsSeparator);
+                message = message.Replace("\t", replacementStringWhenEqualToFieldsSeparator);
             }
             // Splitting on \r and \n drops empty lines. Each part is trimmed, and later parts are
             // prefixed with the blank indentation line. For "a\r\n\r\nb" this writes "a" and
             // then an indented "b"; a message of line breaks alone writes an empty line.
-            if (s1.IndexOf("\r") >= 0 || s1.IndexOf("\n") >= 0)
+            if (message.IndexOf("\r") >= 0 || message.IndexOf("\n") >= 0)
             {
-                string[] strs = s1.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                builder.AppendLine(strs.Length == 0 ? string.Empty : strs[0].Trim());
-                for (int i = 1; i <= strs.GetUpperBound(0); i++)
+                string[] lines = message.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                builder.AppendLine(lines.Length == 0 ? string.Empty : lines[0].Trim());
+                for (int i = 1; i <= lines.GetUpperBound(0); i++)
                 {
-                    strs[i] = strs[i].Trim();
-                    builder.AppendFormat("{0}{1}\r\n", IndentedTextFileEmptyLine, strs[i]);
+                    lines[i] = lines[i].Trim();
+                    builder.AppendFormat("{0}{1}\r\n", IndentedTextFileEmptyLine, lines[i]);
                 }
             }
             else
             {
-                builder.Append(s1.Trim());
+                builder.Append(message.Trim());
             }
             return builder.ToString();
         }

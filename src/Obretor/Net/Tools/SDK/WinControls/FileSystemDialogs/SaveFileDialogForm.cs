@@ -433,7 +433,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             }
         }
 
-        private void OpenFileDialogForm_Load(object sender, System.EventArgs e)
+        private void SaveFileDialogForm_Load(object sender, System.EventArgs e)
         {
             // The browser is kept in init mode while path and filter are set, and events stay
             // suspended until after EndInit, so the single Reload at the end does the first
@@ -673,7 +673,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             FSBrowser.Reload();
         }
 
-        private void OpenFileDialogForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void SaveFileDialogForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (EventsSuspended)
             {
@@ -991,8 +991,8 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Finestra di selezione file";
-            this.Load += new System.EventHandler(this.OpenFileDialogForm_Load);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OpenFileDialogForm_KeyDown);
+            this.Load += new System.EventHandler(this.SaveFileDialogForm_Load);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.SaveFileDialogForm_KeyDown);
             this.panel1.ResumeLayout(false);
             this.tableLayoutPanel1.ResumeLayout(false);
             this.panel2.ResumeLayout(false);
