@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using System.Threading;
 using System.Collections.Generic;
 
 namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
@@ -13,79 +12,25 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
     /// </summary>
     public class OpenFileDialog : Component
     {
-        private ErrorRaisingHandler ErrorRaisingEvent;
         private OpenFileDialogForm _dialog;
         private IContainer components;
-        private static ErrorRaisingHandler ErrorRaisingEventDefault;
-        private static ErrorRaisingHandler ErrorRaisingEventNull;
 
         public delegate void ErrorRaisingHandler(object sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs args);
 
+        /// <summary>
+        /// Starts with an empty handler, so dialog_ErrorRaising can raise it without a null check.
+        /// </summary>
+        public event ErrorRaisingHandler ErrorRaising = delegate { };
+
         public OpenFileDialog()
         {
-            if (ErrorRaisingEventDefault == null)
-            {
-                ErrorRaisingEventDefault = ErrorRaisingEventDefault_Handler;
-            }
-            {
-                // Starting with a shared empty handler means the field is never null after
-                // construction, so dialog_ErrorRaising can invoke it without a null check.
-                ErrorRaisingEvent = ErrorRaisingEventDefault;
-                InitializeComponent();
-            }
+            InitializeComponent();
         }
 
         public OpenFileDialog(IContainer container)
         {
-            if (ErrorRaisingEventNull == null)
-            {
-                ErrorRaisingEventNull = ErrorRaisingEventNull_Handler;
-            }
-            {
-                // Container-built instances get their own empty handler, but with the same effect:
-                // raising an error with no subscribers does nothing.
-                ErrorRaisingEvent = ErrorRaisingEventNull;
-                container.Add(this);
-                InitializeComponent();
-            }
-        }
-
-        public event ErrorRaisingHandler ErrorRaising
-        {
-            add
-            {
-                ErrorRaisingHandler ErrorRaisingEventWanted;
-                ErrorRaisingHandler ErrorRaisingEventSnapshot;
-                {
-                    ErrorRaisingEventWanted = ErrorRaisingEvent;
-                    do
-                    {
-                        ErrorRaisingEventSnapshot = ErrorRaisingEventWanted;
-                        ErrorRaisingHandler ErrorRaisingEventToSave = (ErrorRaisingHandler)System.Delegate.Combine(ErrorRaisingEventSnapshot, value);
-                        // Publishes the combined list only if no other thread changed the field
-                        // since the snapshot; otherwise the loop retries with the value
-                        // CompareExchange returned.
-                        ErrorRaisingEventWanted = Interlocked.CompareExchange(ref ErrorRaisingEvent, ErrorRaisingEventToSave, ErrorRaisingEventSnapshot);
-                    } while (ErrorRaisingEventWanted != ErrorRaisingEventSnapshot);
-                }
-            }
-
-            remove
-            {
-                ErrorRaisingHandler ErrorRaisingEventWanted;
-                ErrorRaisingHandler ErrorRaisingEventSnapshot;
-                {
-                    ErrorRaisingEventWanted = ErrorRaisingEvent;
-                    do
-                    {
-                        ErrorRaisingEventSnapshot = ErrorRaisingEventWanted;
-                        ErrorRaisingHandler ErrorRaisingEventToSave = (ErrorRaisingHandler)System.Delegate.Remove(ErrorRaisingEventSnapshot, value);
-                        // Same lock-free retry as add; removing a handler that is not in the list
-                        // leaves the field unchanged and the loop exits on the first pass.
-                        ErrorRaisingEventWanted = Interlocked.CompareExchange(ref ErrorRaisingEvent, ErrorRaisingEventToSave, ErrorRaisingEventSnapshot);
-                    } while (ErrorRaisingEventWanted != ErrorRaisingEventSnapshot);
-                }
-            }
+            container.Add(this);
+            InitializeComponent();
         }
 
         private OpenFileDialogForm dialog
@@ -169,7 +114,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         {
             // Forwards the form's original sender and arguments unchanged to this component's
             // subscribers.
-            ErrorRaisingEvent(Sender, Args);
+            ErrorRaising(Sender, Args);
         }
 
         protected override void Dispose(bool disposing)
@@ -189,14 +134,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-        }
-
-        private static void ErrorRaisingEventDefault_Handler(object param0, FileSystemBrowser.FSBrowserRaisedErrorEventArgs param1)
-        {
-        }
-
-        private static void ErrorRaisingEventNull_Handler(object param0, FileSystemBrowser.FSBrowserRaisedErrorEventArgs param1)
-        {
         }
     }
 }

@@ -17,16 +17,10 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 
         public delegate void ErrorRaisingHandler(object sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs args);
 
-        private ErrorRaisingHandler ErrorRaisingEvent = delegate { };
-
         /// <summary>
         /// Evento generato quando un'operazione di selezione di un documento fallisce per errore.
         /// </summary>
-        public event ErrorRaisingHandler ErrorRaising
-        {
-            add { ErrorRaisingEvent = (ErrorRaisingHandler)System.Delegate.Combine(ErrorRaisingEvent, value); }
-            remove { ErrorRaisingEvent = (ErrorRaisingHandler)System.Delegate.Remove(ErrorRaisingEvent, value); }
-        }
+        public event ErrorRaisingHandler ErrorRaising = delegate { };
 
         /// <summary>
         /// Ottiene o imposta il percorso iniziale nel quale verra aperta la finestra.
@@ -188,7 +182,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         private void ShowErrorMessage(string message, string internalMessage, System.Exception ex, System.Windows.Forms.MessageBoxIcon icon)
         {
             FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args = new FileSystemBrowser.FSBrowserRaisedErrorEventArgs(internalMessage, ex);
-            ErrorRaisingEvent(this, Args);
+            ErrorRaising(this, Args);
             if (Args.CancelMessage == false)
             {
                 System.Windows.Forms.MessageBox.Show(message, Text, System.Windows.Forms.MessageBoxButtons.OK, icon);
@@ -369,7 +363,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 
         private void FSBrowser_ErrorRaising(object Sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args)
         {
-            ErrorRaisingEvent(Sender, Args);
+            ErrorRaising(Sender, Args);
         }
 
         private System.ComponentModel.IContainer components = null;

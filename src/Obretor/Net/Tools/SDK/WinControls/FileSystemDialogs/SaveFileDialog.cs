@@ -1,7 +1,6 @@
 using Obretor.Net.Tools.SDK.WinControls;
 using System;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 {
@@ -12,28 +11,16 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 	public class SaveFileDialog : System.ComponentModel.Component
 	{
 		public delegate void ErrorRaisingHandler(object Sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args);
-		private ErrorRaisingHandler aq;
 
 		private SaveFileDialogForm _dialog;
 
 		private System.ComponentModel.IContainer components;
 
-		public event ErrorRaisingHandler ErrorRaising
-		{
-			// Synchronized accessors lock the instance, keeping concurrent Combine/Remove calls
-			// from losing a subscriber.
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			add
-			{
-				aq = (ErrorRaisingHandler)System.Delegate.Combine(aq, value);
-			}
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove
-			{
-				aq = (ErrorRaisingHandler)System.Delegate.Remove(aq, value);
-			}
-
-		}
+		/// <summary>
+		/// Starts with an empty handler, so dialog_ErrorRaising can raise it with no subscribers
+		/// attached; removing every subscriber still leaves this one in place.
+		/// </summary>
+		public event ErrorRaisingHandler ErrorRaising = delegate { };
 
 		private SaveFileDialogForm dialog
 		{
@@ -160,26 +147,11 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 
 		public SaveFileDialog()
 		{
-			ErrorRaisingHandler errorRaisingHandler = 
-				(Sender, Args) =>
-				{
-				}; 
-			
-			// Seeding with an empty handler keeps aq non-null, so dialog_ErrorRaising can invoke
-			// it with no subscribers attached. Removing every subscriber still leaves this seed in
-			// place.
-			aq = errorRaisingHandler;
 			InitializeComponent();
 		}
 
 		public SaveFileDialog(System.ComponentModel.IContainer container)
 		{
-			ErrorRaisingHandler errorRaisingHandler = 
-				(Sender, Args) =>
-				{
-				}; 
-			
-			aq = errorRaisingHandler;
 			// Registering with the container lets the designer's container dispose this component
 			// with the form.
 			container.Add(this);
@@ -202,7 +174,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 
 		private void dialog_ErrorRaising(object Sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args)
 		{
-			this.aq(Sender, Args);
+			this.ErrorRaising(Sender, Args);
 		}
 
 		[System.Diagnostics.DebuggerNonUserCode]

@@ -24,48 +24,11 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         public delegate void ErrorRaisingHandler(object sender, FileSystemBrowser.FSBrowserRaisedErrorEventArgs args);
 
         /// <summary>
+        /// Evento generato quando un'operazione di selezione/creazione di un documento fallisce per errore.
         /// Starts with an empty delegate so the event can be raised without a null check even with
         /// no subscribers.
         /// </summary>
-        private ErrorRaisingHandler ErrorRaisingEvent = delegate { };
-
-        /// <summary>
-        /// Evento generato quando un'operazione di selezione/creazione di un documento fallisce per errore.
-        /// </summary>
-        public event ErrorRaisingHandler ErrorRaising
-        {
-            add
-            {
-                // Subscribing goes through a compare-and-swap loop: the combined delegate is
-                // stored only if the field still holds the value it was built from, otherwise the
-                // loop retries with the newer value, so concurrent subscribers are not lost.
-                ErrorRaisingHandler handler = ErrorRaisingEvent;
-                ErrorRaisingHandler tempHandler;
-                do
-                {
-                    tempHandler = handler;
-                    ErrorRaisingHandler newHandler =
-                        (ErrorRaisingHandler)System.Delegate.Combine(tempHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(
-                        ref ErrorRaisingEvent, newHandler, tempHandler);
-                } while ((ReferenceEquals(handler, tempHandler)) == false);
-            }
-            remove
-            {
-                // Same retry loop as in add, using Delegate.Remove; removing a handler that was
-                // never added leaves the list unchanged.
-                ErrorRaisingHandler handler = ErrorRaisingEvent;
-                ErrorRaisingHandler tempHandler;
-                do
-                {
-                    tempHandler = handler;
-                    ErrorRaisingHandler newHandler =
-                        (ErrorRaisingHandler)System.Delegate.Remove(tempHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange(
-                        ref ErrorRaisingEvent, newHandler, tempHandler);
-                } while ((ReferenceEquals(handler, tempHandler)) == false);
-            }
-        }
+        public event ErrorRaisingHandler ErrorRaising = delegate { };
 
         /// <summary>
         /// Ottiene o imposta il percorso iniziale nel quale verra aperta/salvato il documento.
@@ -426,7 +389,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
             FileSystemBrowser.FSBrowserRaisedErrorEventArgs Args = new FileSystemBrowser.FSBrowserRaisedErrorEventArgs(internalMessage, ex);
             // Handlers may set CancelMessage to suppress the message box, for instance to report
             // the error their own way.
-            ErrorRaisingEvent(this, Args);
+            ErrorRaising(this, Args);
             if (Args.CancelMessage == false)
             {
                 System.Windows.Forms.MessageBox.Show(message, Text, System.Windows.Forms.MessageBoxButtons.OK, icon);
@@ -727,7 +690,7 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         {
             // Errors from the browser are forwarded to this form's subscribers with the browser as
             // sender.
-            ErrorRaisingEvent(Sender, Args);
+            ErrorRaising(Sender, Args);
         }
 
         private System.ComponentModel.IContainer components = null;
