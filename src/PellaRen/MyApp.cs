@@ -172,10 +172,9 @@ namespace PellaRen
             }
             catch (Exception ex)
             {
-                Exception _e = ex;
                 if (_Logs != null)
                 {
-                    _Logs.AppendError(_e.ToString());
+                    _Logs.AppendError(ex.ToString());
                 }
 
                 _Initialized = false;

@@ -204,25 +204,22 @@ namespace PellaRen
                     FileSystem.FileClose(1);
                 }
 
-                var l_email0 = l_email;
                 var l_strOut = string.Empty;
                 // Addresses are grouped into batches of about 25000 characters, one job file per
                 // batch. The loop stops when 2 or fewer characters remain, so a lone trailing "; "
                 // is dropped.
-                while (Strings.Len(l_email0) > 2)
+                while (Strings.Len(l_email) > 2)
                 {
                     l_strOut = string.Empty;
-                    while (Strings.Len(l_strOut) < 25000 & Strings.Len(l_email0) > 2)
-                        l_strOut = l_strOut + EstraiPrimo(ref l_email0);
+                    while (Strings.Len(l_strOut) < 25000 & Strings.Len(l_email) > 2)
+                        l_strOut = l_strOut + EstraiPrimo(ref l_email);
                     // The last address pushed the batch past the limit, so it is cut off and put
                     // back at the front of the queue for the next batch. A single address longer
                     // than 25000 characters would keep going back and forth.
                     if (Strings.Len(l_strOut) > 25000)
                     {
-                        object argstrLista = l_strOut;
-                        var l_tail = EstraiUltimo(ref argstrLista);
-                        l_strOut = Conversions.ToString(argstrLista);
-                        l_email0 = l_tail + l_email0;
+                        var l_tail = EstraiUltimo(ref l_strOut);
+                        l_email = l_tail + l_email;
                     }
                     ExecSendMail(l_strOut, l_selectedFile);
                 }
@@ -278,17 +275,17 @@ namespace PellaRen
         /// Searches backwards for the last ';' before the final character and splits there. The
         /// trailing part, e.g. " c@d;" from "a@b; c@d;", is returned and the list keeps "a@b;".
         /// </summary>
-        private string EstraiUltimo(ref object strLista)
+        private string EstraiUltimo(ref string strLista)
         {
-            var l_cnt = Strings.Len(RuntimeHelpers.GetObjectValue(strLista));
+            var l_cnt = Strings.Len(strLista);
             while (true)
             {
                 l_cnt = l_cnt - 1;
-                if (Strings.Mid(Conversions.ToString(strLista), l_cnt, 1) == ";" | l_cnt == 0)
+                if (Strings.Mid(strLista, l_cnt, 1) == ";" | l_cnt == 0)
                     break;
             }
-            var strRetS = Strings.Mid(Conversions.ToString(strLista), l_cnt + 1, Strings.Len(RuntimeHelpers.GetObjectValue(strLista)) - l_cnt);
-            strLista = Strings.Left(Conversions.ToString(strLista), l_cnt);
+            var strRetS = Strings.Mid(strLista, l_cnt + 1, Strings.Len(strLista) - l_cnt);
+            strLista = Strings.Left(strLista, l_cnt);
             return strRetS;
         }
 

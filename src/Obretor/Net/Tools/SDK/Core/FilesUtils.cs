@@ -168,7 +168,7 @@ namespace Obretor.Net.Tools.SDK.Core
 					{
 						val = 0;
 					}
-					retVal = new string((char) 48, 7 - (val + 1).ToString().Length) + (val + 1).ToString();
+					retVal = new string('0', 7 - (val + 1).ToString().Length) + (val + 1).ToString();
 					break;
 				default:
 					break;

@@ -35,7 +35,7 @@ namespace Obretor.Net.Tools.SDK.Core
             {
                 case "http":
                     HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(fileUri);
-                    httpRequest.Credentials = credentials == null ? null : credentials;
+                    httpRequest.Credentials = credentials;
                     // With no credentials given, the default credentials of the process are sent
                     // instead.
                     if (httpRequest.Credentials == null) httpRequest.UseDefaultCredentials = credentials == null;

@@ -88,7 +88,7 @@ namespace Obretor.Net.Tools.SDK.Core.Configuration
 
 			if (Keys.ContainsKey(Key))
 			{
-				Dictionary<string, string> tmpKey = (Dictionary<string, string>)Keys[Key];
+				Dictionary<string, string> tmpKey = Keys[Key];
 
 				if (tmpKey != null)
 				{
@@ -186,7 +186,7 @@ namespace Obretor.Net.Tools.SDK.Core.Configuration
 		{
 			// The indexer throws KeyNotFoundException for an unknown section, so this call never
 			// returns false in that case.
-			Dictionary<string, string> tmpKey = (Dictionary<string, string>)Keys[KeyName];
+			Dictionary<string, string> tmpKey = Keys[KeyName];
 
 			if (tmpKey != null)
 				return (tmpKey.ContainsKey(ValueName));
@@ -313,7 +313,7 @@ namespace Obretor.Net.Tools.SDK.Core.Configuration
 		public void SetValue(string Key, string ValueName, string Value)
 		{
 			// An unknown section throws here instead of being created; call AddKey first.
-			Dictionary<string, string> tmpValue = (Dictionary<string, string>)Keys[Key];
+			Dictionary<string, string> tmpValue = Keys[Key];
 
 			if (tmpValue != null)
 				tmpValue[ValueName] = Value;

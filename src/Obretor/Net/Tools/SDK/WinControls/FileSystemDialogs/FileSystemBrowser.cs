@@ -260,8 +260,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         public FileSystemInfo[] GetSelectedItems()
         {
 
-            ListView MainListView = this.MainListView;
-
             if (MainListView.SelectedItems.Count == 0)
             {
                 // Returns null, not an empty array, when nothing is selected.
@@ -289,8 +287,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         /// </summary>
         private void InitList()
         {
-
-            ListView MainListView = this.MainListView;
 
             switch (_ViewMode)
             {
@@ -372,7 +368,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
 
                 DirectoryInfo DirInfoObj = new DirectoryInfo(Path);
 
-                ListView MainListView = this.MainListView;
                 MainListView.Items.Clear();
 
                 // Image lists are rebuilt on each load, so icons keyed by file name do not pile up
@@ -868,8 +863,6 @@ namespace Obretor.Net.Tools.SDK.WinControls.FileSystemDialogs
         {
 
             if (this.EventsSuspended) { return; }
-
-            ListView MainListView = this.MainListView;
 
             if (MainListView.SelectedItems.Count == 0)
             {

@@ -209,7 +209,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
 
                 for (int i = 0; i < message.FileCount; i++)
                 {
-                    Marshal.DestroyStructure((IntPtr)runner, fileDescriptorType);
+                    Marshal.DestroyStructure(runner, fileDescriptorType);
                     runner = runner + fileDescriptorSize;
                 }
 
@@ -251,7 +251,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                 fileDescriptor.path = path;
                 // false because AllocHGlobal memory is uninitialised; there is no old content to
                 // free.
-                Marshal.StructureToPtr(fileDescriptor, (IntPtr)runner, false);
+                Marshal.StructureToPtr(fileDescriptor, runner, false);
                 runner = runner + fileDescriptorSize;
             }
 

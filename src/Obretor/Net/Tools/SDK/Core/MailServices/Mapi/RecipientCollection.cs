@@ -137,7 +137,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                     MapiMailMessage.MAPIHelperInterop.MapiRecipDesc m = native.GetInteropRepresentation();
                     // false because the freshly allocated memory holds no earlier structure whose
                     // contents would need freeing.
-                    Marshal.StructureToPtr(m, (IntPtr)ptr, false);
+                    Marshal.StructureToPtr(m, ptr, false);
                     ptr += size;
                 }
             }
@@ -166,7 +166,7 @@ namespace Obretor.Net.Tools.SDK.Core.MailServices.Mapi
                         // Each entry is destroyed before the array is freed. DestroyStructure
                         // releases the memory the marshaller allocated for the strings inside an
                         // entry, and freeing only the block would not release it.
-                        Marshal.DestroyStructure((IntPtr)ptr, t);
+                        Marshal.DestroyStructure(ptr, t);
                         ptr += size;
                     }
                     Marshal.FreeHGlobal(_handle);
