@@ -24,7 +24,7 @@ namespace PellaRen
         /// </summary>
         private byte[] f_winpc;
         /// <summary>
-        /// Reverse of f_winpc for the paired entries; the shown code fills it but never reads it.
+        /// Reverse of f_winpc for the paired entries; LoadCaratteriWinPc fills it, nothing reads it.
         /// </summary>
         private byte[] f_standard;
         #endregion //PrivateFields

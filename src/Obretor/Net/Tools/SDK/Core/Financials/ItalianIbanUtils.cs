@@ -112,7 +112,7 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 			}
 
 			string cc;
-			cc = t.Substring(0, 2);
+			cc = t.Substring(0, L_COUNTRY_CODE);
 
             char[] chars = cc.ToCharArray();
 			foreach (char c in chars)
@@ -366,21 +366,21 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 
 			// Il codice abi e il codice cab devono essere a 5 caratteri
 			// Codice ABI
-			if (abi.Length != 5)
+			if (abi.Length != L_ABI)
 			{
-				abi = normalizzaDati(abi, 5);
+				abi = normalizzaDati(abi, L_ABI);
 			}
-			if (cab.Length != 5)
+			if (cab.Length != L_CAB)
 			{
-				cab = normalizzaDati(cab, 5);
+				cab = normalizzaDati(cab, L_CAB);
 			}
 
 			// Il codice del conto corrente deve essere a 12 caratteri
 			// Codice C/C
 			accountNumber = normalizzaContoCorrente(accountNumber);
-			if (accountNumber.Length != 12)
+			if (accountNumber.Length != L_CONTO)
 			{
-				accountNumber = accountNumber.PadRight(12);
+				accountNumber = accountNumber.PadRight(L_CONTO);
 			}
 
 			string val_cin = abi + cab + accountNumber;
@@ -460,7 +460,7 @@ namespace Obretor.Net.Tools.SDK.Core.Financials
 				contoCorrenteValue = contoCorrenteValue.Remove(idx, 1);
 				idx = contoCorrenteValue.IndexOf(' ');
 			}
-			return normalizzaDati(contoCorrenteValue, 12);
+			return normalizzaDati(contoCorrenteValue, L_CONTO);
 		}
 
 		//normalizzaIBAN
